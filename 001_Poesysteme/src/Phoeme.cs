@@ -1,0 +1,108 @@
+using Enjmin.Core;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+using System.IO;
+using System;
+
+namespace Poesysteme
+{
+	public class Phoeme : DrawableGameComponent
+	{
+		#region Const
+
+		private const string FILE_EXT = ".rtf";
+		private const string FILE_DIR = @".\Poems\";
+
+		#endregion
+
+		#region Attributes
+
+		public Frame frame;
+
+		private PoesystemeGame game;
+
+		private string text;
+		private Vector2 textSize;
+		DateTime now;
+
+		#endregion
+
+		#region Constructor
+
+		public Phoeme(PoesystemeGame game)
+			: base(game)
+		{
+			this.game = game;
+			// A high draw order places the poem above the grid cells, whose draw order is index.X
+			// + index.Y.
+			this.DrawOrder = 10000;
+
+			text = this.game.Grid.CreatePhoeme();
+			textSize = this.game.WordsFont.MeasureString(text);
+
+			frame = new Frame(game,this);
+			game.Components.Add(frame);
+			WriteToFile(text);
+		}
+		#endregion
+
+		public void WriteToFile(string text)
+		{
+			now = DateTime.Now;
+			// Remove(11) keeps the first 11 characters and throws if the poem text is shorter than
+			// that.
+			string name = text.Remove(11);
+			name = name.Replace(" ","_");
+			if (!Directory.Exists(FILE_DIR))
+			{
+				Directory.CreateDirectory(FILE_DIR);
+			}
+			// Only the millisecond (0–999) tells two files apart, so two poems that start the same
+			// can overwrite each other.
+			string correctedPath = FILE_DIR + name + now.Millisecond + FILE_EXT;
+			using (StreamWriter sw = File.CreateText(correctedPath))
+			{
+				sw.WriteLine(text);
+				sw.Close();
+			}
+		}
+
+		public override void Draw(GameTime gameTime)
+		{
+			// Using half the measured size as the origin centres the text, scaled to 0.7, on the
+			// viewport.
+			game.SpriteBatch.DrawString(game.WordsFont, text, ScreenCenter, Color.Black, 0f, textSize / 2f, 0.7f, SpriteEffects.None, 0);
+		}
+
+		#region Properties
+
+		public string Text
+		{
+			get
+			{
+				return text;
+			}
+		}
+
+		public Vector2 TextSize
+		{
+			get
+			{
+				return textSize;
+			}
+		}
+
+		public Vector2 ScreenCenter
+		{
+			get
+			{
+				Viewport viewport = this.GraphicsDevice.Viewport;
+				return new Vector2(viewport.Width / 2f, GraphicsDevice.Viewport.Height / 2f);
+			}
+		}
+
+		#endregion
+	}
+}
