@@ -1,0 +1,193 @@
+// Stand-in for XNA Game Studio 2.0's Microsoft.Xna.Framework.Graphics: the back buffer is a
+// System.Drawing bitmap, and SpriteBatch draws onto it in call order. Only what the project and
+// Enjmin.Core call; rotation, effects and layer depth are not used by them and are ignored.
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public class GraphicsDevice
+    {
+        private readonly PresentationParameters presentationParameters = new PresentationParameters();
+        internal readonly Bitmap backBuffer;
+        internal readonly System.Drawing.Graphics surface;
+        internal Form window;
+
+        internal GraphicsDevice(int width, int height)
+        {
+            presentationParameters.BackBufferWidth = width;
+            presentationParameters.BackBufferHeight = height;
+            backBuffer = new Bitmap(width, height);
+            surface = System.Drawing.Graphics.FromImage(backBuffer);
+            surface.InterpolationMode = InterpolationMode.NearestNeighbor;
+            surface.PixelOffsetMode = PixelOffsetMode.Half;
+        }
+
+        public PresentationParameters PresentationParameters { get { return presentationParameters; } }
+
+        /// <summary>
+        /// The screen's size.
+        /// </summary>
+        public DisplayMode DisplayMode
+        {
+            get
+            {
+                System.Drawing.Rectangle screen = Screen.PrimaryScreen.Bounds;
+                return new DisplayMode(screen.Width, screen.Height);
+            }
+        }
+
+        /// <summary>
+        /// The window's client area, or the back buffer when there is no window.
+        /// </summary>
+        public Viewport Viewport
+        {
+            get
+            {
+                Size size = window != null ? window.ClientSize : backBuffer.Size;
+                return new Viewport(size.Width, size.Height);
+            }
+        }
+
+        public void Clear(Color color)
+        {
+            surface.Clear(color.ToDrawing());
+        }
+    }
+
+    public class PresentationParameters
+    {
+        public int BackBufferWidth { get; set; }
+
+        public int BackBufferHeight { get; set; }
+    }
+
+    public class DisplayMode
+    {
+        private readonly int width;
+        private readonly int height;
+
+        internal DisplayMode(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int Width { get { return width; } }
+
+        public int Height { get { return height; } }
+    }
+
+    public struct Viewport
+    {
+        private readonly int width;
+        private readonly int height;
+
+        internal Viewport(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int Width { get { return width; } }
+
+        public int Height { get { return height; } }
+    }
+
+    public enum SpriteEffects
+    {
+        None
+    }
+
+    public class Texture2D
+    {
+        internal readonly Bitmap bitmap;
+
+        internal Texture2D(Bitmap bitmap)
+        {
+            this.bitmap = bitmap;
+        }
+    }
+
+    public class SpriteFont
+    {
+        private static readonly System.Drawing.Graphics measurer = System.Drawing.Graphics.FromImage(new Bitmap(1, 1));
+        internal readonly Font font;
+
+        internal SpriteFont(Font font)
+        {
+            this.font = font;
+        }
+
+        /// <summary>
+        /// Width of the longest line and height of all lines.
+        /// </summary>
+        public Vector2 MeasureString(string text)
+        {
+            SizeF size = measurer.MeasureString(text, font);
+            return new Vector2(size.Width, size.Height);
+        }
+    }
+
+    public class SpriteBatch
+    {
+        private readonly GraphicsDevice device;
+
+        public SpriteBatch(GraphicsDevice graphicsDevice)
+        {
+            device = graphicsDevice;
+        }
+
+        public void Begin()
+        {
+        }
+
+        public void End()
+        {
+        }
+
+        public void Draw(Texture2D texture, Vector2 position, Color color)
+        {
+            Draw(texture, position, null, color, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+        }
+
+        public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
+        {
+            Draw(texture, destinationRectangle, null, color);
+        }
+
+        public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
+        {
+            Rectangle source = sourceRectangle ?? new Rectangle(0, 0, texture.bitmap.Width, texture.bitmap.Height);
+            device.surface.DrawImage(texture.bitmap,
+                new System.Drawing.Rectangle(destinationRectangle.X, destinationRectangle.Y, destinationRectangle.Width, destinationRectangle.Height),
+                source.X, source.Y, source.Width, source.Height, GraphicsUnit.Pixel);
+        }
+
+        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
+        {
+            Rectangle source = sourceRectangle ?? new Rectangle(0, 0, texture.bitmap.Width, texture.bitmap.Height);
+            device.surface.DrawImage(texture.bitmap,
+                new RectangleF(position.X - origin.X * scale, position.Y - origin.Y * scale, source.Width * scale, source.Height * scale),
+                new RectangleF(source.X, source.Y, source.Width, source.Height), GraphicsUnit.Pixel);
+        }
+
+        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
+        {
+            DrawString(spriteFont, text, position, color, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+        }
+
+        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
+        {
+            System.Drawing.Graphics surface = device.surface;
+            surface.TranslateTransform(position.X, position.Y);
+            surface.ScaleTransform(scale, scale);
+            using (SolidBrush brush = new SolidBrush(color.ToDrawing()))
+            {
+                surface.DrawString(text, spriteFont.font, brush, -origin.X, -origin.Y);
+            }
+            surface.ResetTransform();
+        }
+    }
+}
