@@ -1,6 +1,7 @@
 // Stand-in for XNA Game Studio 2.0's Microsoft.Xna.Framework.Graphics: the back buffer is a
 // System.Drawing bitmap, and SpriteBatch draws onto it in call order. Only what the project and
 // Enjmin.Core call; rotation, effects and layer depth are not used by them and are ignored.
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -103,10 +104,28 @@ namespace Microsoft.Xna.Framework.Graphics
     public class Texture2D
     {
         internal readonly Bitmap bitmap;
+        private Bitmap scaled;
 
         internal Texture2D(Bitmap bitmap)
         {
             this.bitmap = bitmap;
+        }
+
+        /// <summary>
+        /// The whole texture at that size, kept until another size is asked: scaling on every draw
+        /// is too slow with System.Drawing.
+        /// </summary>
+        internal Bitmap ScaledTo(int width, int height)
+        {
+            if (scaled == null || scaled.Width != width || scaled.Height != height)
+            {
+                scaled = new Bitmap(Math.Max(width, 1), Math.Max(height, 1));
+                using (System.Drawing.Graphics surface = System.Drawing.Graphics.FromImage(scaled))
+                {
+                    surface.DrawImage(bitmap, 0, 0, width, height);
+                }
+            }
+            return scaled;
         }
     }
 
@@ -167,8 +186,15 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            Rectangle source = sourceRectangle ?? new Rectangle(0, 0, texture.bitmap.Width, texture.bitmap.Height);
-            device.surface.DrawImage(texture.bitmap,
+            Bitmap whole = texture.bitmap;
+            if (sourceRectangle == null)
+            {
+                whole = texture.ScaledTo((int)Math.Ceiling(whole.Width * scale), (int)Math.Ceiling(whole.Height * scale));
+                device.surface.DrawImageUnscaled(whole, (int)Math.Round(position.X - origin.X * scale), (int)Math.Round(position.Y - origin.Y * scale));
+                return;
+            }
+            Rectangle source = sourceRectangle.Value;
+            device.surface.DrawImage(whole,
                 new RectangleF(position.X - origin.X * scale, position.Y - origin.Y * scale, source.Width * scale, source.Height * scale),
                 new RectangleF(source.X, source.Y, source.Width, source.Height), GraphicsUnit.Pixel);
         }
