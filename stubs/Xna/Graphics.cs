@@ -179,9 +179,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
         {
             Rectangle source = sourceRectangle ?? new Rectangle(0, 0, texture.bitmap.Width, texture.bitmap.Height);
-            device.surface.DrawImage(texture.bitmap,
-                new System.Drawing.Rectangle(destinationRectangle.X, destinationRectangle.Y, destinationRectangle.Width, destinationRectangle.Height),
-                source.X, source.Y, source.Width, source.Height, GraphicsUnit.Pixel);
+            DrawStretched(texture.bitmap, destinationRectangle.X, destinationRectangle.Y, destinationRectangle.Width, destinationRectangle.Height, source);
         }
 
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
@@ -194,9 +192,17 @@ namespace Microsoft.Xna.Framework.Graphics
                 return;
             }
             Rectangle source = sourceRectangle.Value;
-            device.surface.DrawImage(whole,
-                new RectangleF(position.X - origin.X * scale, position.Y - origin.Y * scale, source.Width * scale, source.Height * scale),
-                new RectangleF(source.X, source.Y, source.Width, source.Height), GraphicsUnit.Pixel);
+            DrawStretched(whole, position.X - origin.X * scale, position.Y - origin.Y * scale, source.Width * scale, source.Height * scale, source);
+        }
+
+        /// <summary>
+        /// Given by three corners: libgdiplus leaves the rectangle forms unscaled when only one side
+        /// changes size.
+        /// </summary>
+        private void DrawStretched(Bitmap bitmap, float x, float y, float width, float height, Rectangle source)
+        {
+            PointF[] corners = { new PointF(x, y), new PointF(x + width, y), new PointF(x, y + height) };
+            device.surface.DrawImage(bitmap, corners, new RectangleF(source.X, source.Y, source.Width, source.Height), GraphicsUnit.Pixel);
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)

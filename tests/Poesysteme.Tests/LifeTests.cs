@@ -232,7 +232,7 @@ namespace Poesysteme.Tests
                 Play.Press(game, Keys.Space);
 
                 Assert.True(game.IsPaused);
-                Assert.True(Shows(game, frame));
+                Assert.True(FrameAround(game, frame));
                 FileInfo[] poems = new DirectoryInfo("Poems").GetFiles("bana_bana_b*.rtf");
                 FileInfo poem = Array.Find(poems, file => file.LastWriteTime >= start);
                 string verses = string.Concat(System.Linq.Enumerable.Repeat("bana bana bana bana \n", 12));
@@ -324,6 +324,26 @@ namespace Poesysteme.Tests
                 }
             }
             throw new ArgumentException("not on the grid");
+        }
+
+        /// <summary>
+        /// Whether that colour crosses both the middle row and the middle column of the last frame,
+        /// as the edges of a frame around the middle do.
+        /// </summary>
+        private static bool FrameAround(PoesystemeGame game, System.Drawing.Color colour)
+        {
+            System.Drawing.Bitmap frame = game.Camera.GraphicsDevice.backBuffer;
+            bool onRow = false;
+            bool onColumn = false;
+            for (int x = 0; x < frame.Width; x++)
+            {
+                onRow |= frame.GetPixel(x, frame.Height / 2).ToArgb() == colour.ToArgb();
+            }
+            for (int y = 0; y < frame.Height; y++)
+            {
+                onColumn |= frame.GetPixel(frame.Width / 2, y).ToArgb() == colour.ToArgb();
+            }
+            return onRow && onColumn;
         }
 
         /// <summary>
