@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 
 namespace StateMachine
@@ -52,6 +53,13 @@ namespace StateMachine
         /// </summary>
         public void ChangeState(IState state)
         {
+            // A null state, which GoToNextState and GoToPreviousState pass while those slots are
+            // unset, is refused before the current state is left, so the machine keeps its state.
+            if (state == null)
+            {
+                throw new ArgumentNullException("state");
+            }
+
             if (currentState != null)
             {
                 currentState.Exit();
@@ -64,8 +72,7 @@ namespace StateMachine
             // Set the new current state
             currentState = state;
 
-            // Enter runs after Exit and after previousState is recorded; passing null here throws,
-            // which GoToNextState and GoToPreviousState do while those slots are unset.
+            // Enter runs after Exit and after previousState is recorded.
             currentState.Enter();
         }
 

@@ -54,13 +54,19 @@ namespace Poesysteme.Tests
         }
 
         [Fact]
-        public void WithNoStateUpdateDoesNothingAndWithNoPreviousStateGoingBackThrows()
+        public void WithNoStateUpdateDoesNothingAndGoingToAnUnsetStateThrowsAndKeepsTheCurrentOne()
         {
             StateMachine.StateMachine fsm = new StateMachine.StateMachine();
             fsm.Update(frame);
 
-            fsm.ChangeState(new LoggedState("only", new List<string>()));
-            Assert.Throws<NullReferenceException>(() => fsm.GoToPreviousState());
+            List<string> log = new List<string>();
+            IState only = new LoggedState("only", log);
+            fsm.ChangeState(only);
+            Assert.Throws<ArgumentNullException>(() => fsm.GoToPreviousState());
+            Assert.Throws<ArgumentNullException>(() => fsm.GoToNextState());
+            fsm.Update(frame);
+            Assert.Same(only, fsm.CurrentState);
+            Assert.Equal(new[] { "only enter", "only update" }, log);
         }
 
         [Fact]
