@@ -119,7 +119,8 @@ namespace Poesysteme
 				int desiredSyllables = game.Settings.DesiredSyllablesPerVerse;
 				//Tant que la taille du verset n'est pas atteinte
 				//On teste si le nombre d'essais suivant le prendre le dernier mot
-				while (desiredSyllables >= 0 && tryCounter != 0)
+				//Sans mot sur la grille, le verset reste vide
+				while (wordsCopy.Count > 0 && desiredSyllables >= 0 && tryCounter != 0)
 				{
 					//Selection d'un mot aléatoire à chaque essais
 					Word word = wordsCopy[game.Random.Next(wordsCopy.Count)];

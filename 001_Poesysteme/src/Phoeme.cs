@@ -51,10 +51,10 @@ namespace Poesysteme
 		public void WriteToFile(string text)
 		{
 			now = DateTime.Now;
-			// Remove(11) keeps the first 11 characters and throws if the poem text is shorter than
-			// that.
-			string name = text.Remove(11);
-			name = name.Replace(" ","_");
+			// Keeps the first 11 characters, or the whole text when shorter; the line breaks of
+			// short verses become '_' like the spaces.
+			string name = text.Remove(Math.Min(11, text.Length));
+			name = name.Replace(" ","_").Replace("\n","_");
 			if (!Directory.Exists(FILE_DIR))
 			{
 				Directory.CreateDirectory(FILE_DIR);

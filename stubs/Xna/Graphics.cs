@@ -197,10 +197,14 @@ namespace Microsoft.Xna.Framework.Graphics
 
         /// <summary>
         /// Given by three corners: libgdiplus leaves the rectangle forms unscaled when only one side
-        /// changes size.
+        /// changes size. An empty rectangle draws nothing, as in XNA (libgdiplus would abort).
         /// </summary>
         private void DrawStretched(Bitmap bitmap, float x, float y, float width, float height, Rectangle source)
         {
+            if (width == 0 || height == 0)
+            {
+                return;
+            }
             PointF[] corners = { new PointF(x, y), new PointF(x + width, y), new PointF(x, y + height) };
             device.surface.DrawImage(bitmap, corners, new RectangleF(source.X, source.Y, source.Width, source.Height), GraphicsUnit.Pixel);
         }

@@ -225,9 +225,17 @@ namespace Poesysteme.Tests
         {
             using (PoesystemeGame game = Play.StartMap())
             {
+                // With no word on the map the poem's verses are empty, and its file is named after them.
+                DateTime start = DateTime.Now.AddSeconds(-1);
+                Play.Press(game, Keys.Space);
+                Assert.True(game.IsPaused);
+                FileInfo empty = Array.Find(new DirectoryInfo("Poems").GetFiles("___________*.rtf"), file => file.LastWriteTime >= start);
+                Assert.Equal(new string('\n', 12) + Environment.NewLine, File.ReadAllText(empty.FullName));
+                empty.Delete();
+                Play.Press(game, Keys.Space);
+
                 Word word = Place(game, 3, 3, "ba.na", WordState.Neutral, 50);
                 System.Drawing.Color frame = Play.Colour(game, "Content\\CadrePhoeme\\cadreL");
-                DateTime start = DateTime.Now.AddSeconds(-1);
                 Play.Press(game, Keys.Space);
 
                 Assert.True(game.IsPaused);
