@@ -87,6 +87,11 @@ namespace Poesysteme
 			{
 				game.Components.Remove(word);
 			}
+
+			foreach (Word word in wordsToAdd)
+			{
+				game.Components.Remove(word);
+			}
 		}
 
 

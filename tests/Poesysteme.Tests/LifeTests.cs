@@ -35,6 +35,12 @@ namespace Poesysteme.Tests
                 Step(game, 5);
                 Step(game, 5);
                 Assert.Equal(46, word.Energy);
+
+                // Disposed, the grid takes off the game the words still waiting for their first turn too.
+                Word queued = Place(game, 8, 3, "ba", WordState.Neutral, 50);
+                game.Grid.Dispose();
+                Assert.False(game.Components.Remove(word));
+                Assert.False(game.Components.Remove(queued));
             }
         }
 
