@@ -170,6 +170,12 @@ namespace Poesysteme
 		/// <param name="loadAllContent"></param>
 		protected override void LoadGraphicsContent(bool loadAllContent)
 		{
+			// Les cellules ne sont créées qu'au premier chargement, pas à la réinitialisation du périphérique.
+			if (!loadAllContent)
+			{
+				return;
+			}
+
 			// Création des cellules de la grille.
 			for (int i = 0; i < size; i++)
 			{
