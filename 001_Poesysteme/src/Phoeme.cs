@@ -59,9 +59,8 @@ namespace Poesysteme
 			{
 				Directory.CreateDirectory(FILE_DIR);
 			}
-			// Only the millisecond (0–999) tells two files apart, so two poems that start the same
-			// can overwrite each other.
-			string correctedPath = FILE_DIR + name + now.Millisecond + FILE_EXT;
+			// The date and time down to the millisecond tell apart two poems that start the same.
+			string correctedPath = FILE_DIR + name + now.ToString("yyyyMMddHHmmssfff") + FILE_EXT;
 			using (StreamWriter sw = File.CreateText(correctedPath))
 			{
 				sw.WriteLine(text);
