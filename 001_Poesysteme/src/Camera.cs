@@ -336,6 +336,7 @@ namespace Poesysteme
             {
                 screenCenter = newScreenCenter;
                 newScreenCenter = Point.Zero;
+                return;
             }
 
             if (screenCenter.X + scrollMargin <= newScreenCenter.X)

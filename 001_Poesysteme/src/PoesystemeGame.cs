@@ -136,6 +136,7 @@ namespace Poesysteme
 			graphics.PreferredBackBufferWidth = int.Parse(widthHeight[0]);
 			graphics.PreferredBackBufferHeight = int.Parse(widthHeight[1]);
 			graphics.IsFullScreen = resForm.IsFullscreen;
+			resForm.Dispose();
 			graphics.PreferMultiSampling = true;
 			//menu creation
 			menu = new Menu(this);

@@ -60,7 +60,7 @@ namespace Poesysteme
 
         public override void Draw(GameTime gameTime)
         {
-            game.Camera.DrawWord(game.WordsFont, position, ("« " + text + " »"), game.Camera.Scale);
+            game.Camera.DrawWord(spriteFont, position, ("« " + text + " »"), game.Camera.Scale);
         }
 
         public string Text { get { return text; } }
