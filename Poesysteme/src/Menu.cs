@@ -44,19 +44,19 @@ namespace Poesysteme
 			// The back buffer aspect ratio is matched to the nearest of 4:3, 16:9 and 16:10. For
 			// 1280×1024 (ratio 1.25), 4:3 is closest; ties fall through to the 16:10 image.
 			float ratio = (float)pp.BackBufferWidth / pp.BackBufferHeight;
-			float diffRatio = Math.Abs(1.3333334f - ratio);
-			float diffratio = Math.Abs(1.7777778f - ratio);
-			float diffratio2 = Math.Abs(1.6f - ratio);
+			float diff4By3 = Math.Abs(1.3333334f - ratio);
+			float diff16By9 = Math.Abs(1.7777778f - ratio);
+			float diff16By10 = Math.Abs(1.6f - ratio);
 
 			//chargement de l'image en fonction de sa résolution
 
-			if (diffRatio < diffratio && diffRatio < diffratio2)
+			if (diff4By3 < diff16By9 && diff4By3 < diff16By10)
 			{
 				screen = game.Content.Load<Texture2D>("Content\\MainMenu4-3");
 			}
 			else
 			{
-				if (diffratio < diffRatio && diffratio < diffratio2)
+				if (diff16By9 < diff4By3 && diff16By9 < diff16By10)
 				{
 					screen = game.Content.Load<Texture2D>("Content\\MainMenu16-9");
 				}
@@ -78,10 +78,10 @@ namespace Poesysteme
 
 			//codage en dur de la position et taille des texts je sais :|
 
-			Vector2 pos = new Vector2((float)base.GraphicsDevice.DisplayMode.Width * .1f, (float)base.GraphicsDevice.DisplayMode.Height * .4f);
+			Vector2 pos = new Vector2(base.GraphicsDevice.DisplayMode.Width * .1f, base.GraphicsDevice.DisplayMode.Height * .4f);
 			// Both text blocks are placed at fixed fractions of the display size: 10% and 60%
 			// across, 40% down.
-			Vector2 pos2 = new Vector2((float)base.GraphicsDevice.DisplayMode.Width * .6f, (float)base.GraphicsDevice.DisplayMode.Height * .4f);
+			Vector2 pos2 = new Vector2(base.GraphicsDevice.DisplayMode.Width * .6f, base.GraphicsDevice.DisplayMode.Height * .4f);
 
 			game.SpriteBatch.DrawString(spriteFont, "[Enter] starts the game\n\n\n[Esc] quits", pos, Color.Black);
 			game.SpriteBatch.DrawString(spriteFont, "[Right Click] calls the menu\n[Left Click] selects\n\n[Space] generates a poem", pos2, Color.White);
