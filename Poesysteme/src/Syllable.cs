@@ -83,12 +83,12 @@ namespace Poesysteme
 		/// Same vowel scan as the other constructor, but the strength is supplied rather than drawn
 		/// at random in [0, 1).
 		/// </summary>
-		public Syllable(PoesystemeGame game, Word word, string body, double strenght)
+		public Syllable(PoesystemeGame game, Word word, string body, double strength)
 		{
 			this.game = game;
 			this.word = word;
 			this.body = body;
-			this.strength = strenght;
+			this.strength = strength;
 
 			// Recherche de la première voyelle de la syllable.
 			// Si elle n'en contient pas, la syllable est dite muette.

@@ -58,7 +58,7 @@ namespace Poesysteme
         /// Offspring constructor: each inherited syllable is rebuilt for this word so that strength
         /// changes made later in the child do not touch the parent's syllables.
         /// </summary>
-        private Word(PoesystemeGame game, Cell cell, Gene[] syllables, TimeSpan time)
+        private Word(PoesystemeGame game, Cell cell, Gene[] genes, TimeSpan time)
             : base(game)
         {
             this.game = game;
@@ -67,12 +67,12 @@ namespace Poesysteme
             // Every word starts at half the maximum energy, e.g. 50 when MaxEnergy is 100.
             this.energy = game.Settings.MaxEnergy / 2;
 
-            for (int i = 0; i < syllables.Length; i++)
+            for (int i = 0; i < genes.Length; i++)
             {
-                syllables[i].Gamet1 = new Syllable(this.game, this, syllables[i].Gamet1.Body, syllables[i].Gamet1.Strength);
-                syllables[i].Gamet2 = new Syllable(this.game, this, syllables[i].Gamet2.Body, syllables[i].Gamet2.Strength);
+                genes[i].Gamet1 = new Syllable(this.game, this, genes[i].Gamet1.Body, genes[i].Gamet1.Strength);
+                genes[i].Gamet2 = new Syllable(this.game, this, genes[i].Gamet2.Body, genes[i].Gamet2.Strength);
             }
-            this.genes.AddRange(syllables);
+            this.genes.AddRange(genes);
             this.DrawOrder = 100;
 
             this.octaves.Add(Voyelle.A, Octave.Base);
@@ -170,15 +170,15 @@ namespace Poesysteme
                     genes[i].Gamet1 = (game.Random.NextDouble() > 0.5 ? this.genes[gene1].Gamet1 : this.genes[gene1].Gamet2);
                     genes[i].Gamet2 = (game.Random.NextDouble() > 0.5 ? cell.Word.genes[gene2].Gamet1 : cell.Word.genes[gene2].Gamet2);
 
-                    // On a tie Gamet1 is both elite and looser, so it is weakened and then
+                    // On a tie Gamet1 is both elite and loser, so it is weakened and then
                     // strengthened on the same object.
                     Syllable elite = genes[i].Gamet1.Strength >= genes[i].Gamet2.Strength ? genes[i].Gamet1 : genes[i].Gamet2;
-                    Syllable looser = genes[i].Gamet1.Strength < genes[i].Gamet2.Strength ? genes[i].Gamet1 : genes[i].Gamet2;
+                    Syllable loser = genes[i].Gamet1.Strength < genes[i].Gamet2.Strength ? genes[i].Gamet1 : genes[i].Gamet2;
 
                     // The expressed syllable loses strength and the other gains, so dominance can
                     // shift over generations.
                     elite.DecreaseStrength();
-                    looser.IncreaseStrength();
+                    loser.IncreaseStrength();
                 }
 
                 // The child is built after the loop, so its syllables are copied with the adjusted
@@ -202,11 +202,9 @@ namespace Poesysteme
             Word winner = attackPower > defensePower ? this : cell.Word;
             Word loser = attackPower > defensePower ? cell.Word : this;
 
-            // The names are crossed: winnerIndex indexes the loser's genes and loserIndex the
-            // winner's.
-            int winnerIndex = game.Random.Next(0, loser.genes.Count);
-            int loserIndex = game.Random.Next(0, winner.genes.Count);
-            winner.genes[loserIndex] = loser.genes[winnerIndex];
+            int loserGeneIndex = game.Random.Next(0, loser.genes.Count);
+            int winnerGeneIndex = game.Random.Next(0, winner.genes.Count);
+            winner.genes[winnerGeneIndex] = loser.genes[loserGeneIndex];
 
             winner.Energy += game.Settings.EatEnergy;
 
@@ -360,7 +358,7 @@ namespace Poesysteme
         public override void Draw(GameTime gameTime)
         {
             // The mood glyph is drawn 8 left and 64 below the word's cell position.
-            Point wordMood = new Point(cell.Position.X - 8, cell.Position.Y + 64);
+            Point moodPosition = new Point(cell.Position.X - 8, cell.Position.Y + 64);
             String mood = String.Empty;
             Point actionPosition = new Point(this.cell.Position.X + 256 - 32, this.cell.Position.Y + 256 + 32);
             
@@ -392,7 +390,7 @@ namespace Poesysteme
             }
             
             game.Camera.DrawWord(game.WordsFont, cell.Position, WordText, game.Camera.Scale);
-            game.Camera.DrawWord(game.WingdingsFont, wordMood, mood, game.Camera.Scale * 1.5f);
+            game.Camera.DrawWord(game.WingdingsFont, moodPosition, mood, game.Camera.Scale * 1.5f);
         }
 
         /// <summary>
@@ -551,17 +549,17 @@ namespace Poesysteme
             if (vowelIndices.Count > 1)
             {
                
-                LinkedList<SyllableSeed> syllableIndices = new LinkedList<SyllableSeed>();
+                LinkedList<SyllableSeed> syllableSeeds = new LinkedList<SyllableSeed>();
 
                 foreach (int n in vowelIndices)
                 {
                     if (game.Random.Next(10) < 9)
                     {
-                        syllableIndices.AddLast(new SyllableSeed(n));
+                        syllableSeeds.AddLast(new SyllableSeed(n));
                     }
                 }
 
-                if (syllableIndices.Count == 0)
+                if (syllableSeeds.Count == 0)
                 {
                     syllabes.AddLast(input);
                     return syllabes.ToArray();
@@ -569,38 +567,38 @@ namespace Poesysteme
 
                 //utilisation d'un linkedList pour la flexibilité.
 
-                syllableIndices.First.Value.left = 0;
+                syllableSeeds.First.Value.left = 0;
 
 
-                for (int k = 0; k < syllableIndices.Count - 1; k++)
+                for (int k = 0; k < syllableSeeds.Count - 1; k++)
                 {	
                     
                     // The division is integer before Math.Floor, so mid is already whole and both
                     // neighbours get the same boundary; e.g. vowels at 1 and 4 give mid 2.
-                    double mid = (syllableIndices.ElementAt(k).right + syllableIndices.ElementAt(k+1).left) / 2;
-                    syllableIndices.ElementAt(k).right = (int)Math.Floor(mid);
-                    syllableIndices.ElementAt(k + 1).left = (int)Math.Ceiling(mid);
+                    double mid = (syllableSeeds.ElementAt(k).right + syllableSeeds.ElementAt(k+1).left) / 2;
+                    syllableSeeds.ElementAt(k).right = (int)Math.Floor(mid);
+                    syllableSeeds.ElementAt(k + 1).left = (int)Math.Ceiling(mid);
 
                     // A shared boundary is then given to one side at random, so syllables never
                     // overlap.
-                    if (syllableIndices.ElementAt(k).right == syllableIndices.ElementAt(k+1).left)
+                    if (syllableSeeds.ElementAt(k).right == syllableSeeds.ElementAt(k+1).left)
                     {
                         if (game.Random.Next(2) < 1)
                         {
-                         syllableIndices.ElementAt(k + 1).left++;
+                         syllableSeeds.ElementAt(k + 1).left++;
                         }
                         else
                         {
-                        syllableIndices.ElementAt(k).right--;
+                        syllableSeeds.ElementAt(k).right--;
                         }
                     }
                 }
                 // The last syllable runs to the end of the word, taking any trailing consonants.
-                syllableIndices.Last.Value.right = (input.Length - 1);
+                syllableSeeds.Last.Value.right = (input.Length - 1);
 
                 //génération des string syllabes
 
-                foreach (SyllableSeed l in syllableIndices)
+                foreach (SyllableSeed l in syllableSeeds)
                 {
                     syllabes.AddLast(input.Substring(l.left, l.right + 1 - l.left));
                 }
