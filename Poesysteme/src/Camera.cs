@@ -111,7 +111,7 @@ namespace Poesysteme
             {
                 // Hit area is the lower half of the 512-pixel tile, from y + 256 to y + 512,
                 // scaled; neighbouring isometric tiles overlap, so several cells can match.
-                BoundingBox box = new BoundingBox(new Vector3(cell.Position.X, cell.Position.Y + 256, 0) * scale, new Vector3(cell.Position.X + 512, cell.Position.Y + 512, 0) * scale);
+                BoundingBox box = new BoundingBox(new Vector3(cell.Position.X, cell.Position.Y + 256, 0) * scale, new Vector3(cell.Position.X + PoesystemeGame.ImageSize, cell.Position.Y + PoesystemeGame.ImageSize, 0) * scale);
                 if (box.Intersects(selectionRay) != null)
                 {
                     cells.Add(cell);
@@ -125,7 +125,7 @@ namespace Poesysteme
                 {
                     // Tile centre is (x + 256, y + 384), the middle of the hit area; the nearest
                     // centre to the mouse wins among overlapping hits.
-                    Vector2 cellPosition = ScalePosition(new Point((int)(cell.Position.X + 256), (int)(cell.Position.Y + 384)));
+                    Vector2 cellPosition = ScalePosition(new Point(cell.Position.X + 256, cell.Position.Y + 384));
                     Vector2 difference = cellPosition - new Vector2(scaledScreenTop.X + mouseState.X, scaledScreenTop.Y + mouseState.Y);
                     distances.Add(difference.Length());
                 }
@@ -162,8 +162,8 @@ namespace Poesysteme
             game.Components.Add(textBox);
             // Starts an auto-scroll so the typed word sits at screen centre; (x + 256, y + 512) is
             // the bottom middle of the tile.
-            newScreenCenter.X = (int)(game.Grid.Selection.Position.X + 256);
-            newScreenCenter.Y = (int)(game.Grid.Selection.Position.Y + 512);
+            newScreenCenter.X = game.Grid.Selection.Position.X + 256;
+            newScreenCenter.Y = (int)(game.Grid.Selection.Position.Y + PoesystemeGame.ImageSize);
         }
 
         void textBox_Enter(object sender, EventArgs e)
@@ -235,7 +235,7 @@ namespace Poesysteme
         {
             // Starts centred on the map: half the grid's pixel width across, and a quarter of
             // (Size + 2) tiles down, matching the isometric height.
-            screenCenter = new Point((int)((game.Grid.Size * 512 / 2.0f)), (int)((game.Grid.Size + 2) * 512 / 4.0f));
+            screenCenter = new Point((int)(game.Grid.Size * PoesystemeGame.ImageSize / 2.0f), (int)((game.Grid.Size + 2) * PoesystemeGame.ImageSize / 4.0f));
         }
 
 
@@ -378,7 +378,7 @@ namespace Poesysteme
 
             foreach (Cell cell in game.Grid.Cells)
             {
-                BoundingBox box = new BoundingBox(new Vector3(cell.Position.X, cell.Position.Y + 256, 0) * scale, new Vector3(cell.Position.X + 512, cell.Position.Y + 512, 0) * scale);
+                BoundingBox box = new BoundingBox(new Vector3(cell.Position.X, cell.Position.Y + 256, 0) * scale, new Vector3(cell.Position.X + PoesystemeGame.ImageSize, cell.Position.Y + PoesystemeGame.ImageSize, 0) * scale);
                 if (box.Intersects(selectionRay) != null)
                 {
                     cells.Add(cell);
@@ -390,7 +390,7 @@ namespace Poesysteme
                 List<float> distances = new List<float>();
                 foreach (Cell cell in cells)
                 {
-                    Vector2 cellPosition = ScalePosition(new Point((int)(cell.Position.X + 256), (int)(cell.Position.Y + 384)));
+                    Vector2 cellPosition = ScalePosition(new Point(cell.Position.X + 256, cell.Position.Y + 384));
                     Vector2 difference = cellPosition - new Vector2(scaledScreenTop.X + mouseState.X, scaledScreenTop.Y + mouseState.Y);
                     distances.Add(difference.Length());
                 }
@@ -465,7 +465,7 @@ namespace Poesysteme
         {
             Vector2 scaledPosition = ScalePosition(position);
             Vector2 scaledScreenTop = GetScaledScreenTop();
-            float cellSize = 512 * scale;
+            float cellSize = PoesystemeGame.ImageSize * scale;
             return scaledPosition.X > scaledScreenTop.X - cellSize &&
                 scaledPosition.X < scaledScreenTop.X + GraphicsDevice.Viewport.Width &&
                 scaledPosition.Y > scaledScreenTop.Y - cellSize &&
