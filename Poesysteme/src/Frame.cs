@@ -56,8 +56,7 @@ namespace Poesysteme
         private void CalcCorners()
         {
             Vector2 center = phoeme.ScreenCenter;
-            float scaleText = 1f;
-            Vector2 size = this.phoeme.TextSize * scaleText;
+            Vector2 size = this.phoeme.TextSize;
 
             // Corners sit one 64-pixel tile outside the text box on each side, e.g. text 200x40
             // centred at (400,300) puts the top-left tile at (236,216).

@@ -202,7 +202,7 @@ namespace Poesysteme
 			for (int i = 0; i < trees; i++)
 			{
 				Point position = new Point(game.Random.Next(-2, 2) + (int)(size / 2), game.Random.Next(-2, 2) + (int)(size / 2));
-				cells[(int)position.X, (int)position.Y].SetType(CellType.Tree);
+				cells[position.X, position.Y].SetType(CellType.Tree);
 			}
 		}
 

@@ -98,7 +98,7 @@ namespace Poesysteme
 			get
 			{
 				Viewport viewport = this.GraphicsDevice.Viewport;
-				return new Vector2(viewport.Width / 2f, GraphicsDevice.Viewport.Height / 2f);
+				return new Vector2(viewport.Width / 2f, viewport.Height / 2f);
 			}
 		}
 
