@@ -53,7 +53,7 @@ namespace Poesysteme
 			now = DateTime.Now;
 			// Keeps the first 11 characters, or the whole text when shorter; the line breaks of
 			// short verses become '_' like the spaces.
-			string name = text.Remove(Math.Min(11, text.Length));
+			string name = text.Substring(0, Math.Min(11, text.Length));
 			name = name.Replace(" ","_").Replace("\n","_");
 			if (!Directory.Exists(FILE_DIR))
 			{

@@ -240,6 +240,16 @@ namespace Poesysteme.Tests
                 empty.Delete();
                 Play.Press(game, Keys.Space);
 
+                // A poem of 11 characters or fewer is named after its whole text.
+                game.Settings.DesiredPhoemVerses = 3;
+                Play.Press(game, Keys.Space);
+                Assert.True(game.IsPaused);
+                FileInfo three = Array.Find(new DirectoryInfo("Poems").GetFiles("___2*.rtf"), file => file.LastWriteTime >= start);
+                Assert.Equal("\n\n\n" + Environment.NewLine, File.ReadAllText(three.FullName));
+                three.Delete();
+                Play.Press(game, Keys.Space);
+                game.Settings.DesiredPhoemVerses = 12;
+
                 Word word = Place(game, 3, 3, "ba.na", WordState.Neutral, 50);
                 System.Drawing.Color frame = Play.Colour(game, "Content\\CadrePhoeme\\cadreL");
                 Play.Press(game, Keys.Space);
