@@ -248,7 +248,6 @@ namespace Poesysteme.Tests
                 Assert.Equal("\n\n\n" + Environment.NewLine, File.ReadAllText(three.FullName));
                 three.Delete();
                 Play.Press(game, Keys.Space);
-                game.Settings.DesiredPhoemVerses = 12;
 
                 Word word = Place(game, 3, 3, "ba.na", WordState.Neutral, 50);
                 System.Drawing.Color frame = Play.Colour(game, "Content\\CadrePhoeme\\cadreL");
@@ -258,7 +257,7 @@ namespace Poesysteme.Tests
                 Assert.True(FrameAround(game, frame));
                 FileInfo[] poems = new DirectoryInfo("Poems").GetFiles("bana_bana_b*.rtf");
                 FileInfo poem = Array.Find(poems, file => file.LastWriteTime >= start);
-                string verses = string.Concat(System.Linq.Enumerable.Repeat("bana bana bana bana \n", 12));
+                string verses = string.Concat(System.Linq.Enumerable.Repeat("bana bana bana bana \n", 3));
                 Assert.Equal(verses + Environment.NewLine, File.ReadAllText(poem.FullName));
                 poem.Delete();
                 Turn(game);
